@@ -1,0 +1,25 @@
+using System;
+
+namespace SolraVio {
+
+    /// <summary>
+    /// Each event starts as an empty delegate, so invoking one with no subscribers does nothing
+    /// instead of throwing.
+    /// </summary>
+    public class MenuTestEvent {
+        public static Action InGameStart = () => { };
+        public static Action InGameTimer = () => { };
+        public static Action GameOver = () => { };
+
+        public static Action<string> ShowText = (message) => { };
+
+        public static Action RateUs = () => { };
+        public static Action Gift = () => { };
+        public static Action<int> EarnCoins = (value) => { };
+
+        public static Action ThemeShow = () => { };
+
+        public static Action RewardedVideo = () => { };
+        public static Action Tutorial = () => { };
+    }
+}
