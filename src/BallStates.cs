@@ -1,0 +1,9 @@
+namespace SolraVio
+{
+    public enum BallStates
+    {
+        Start,
+        Punched,
+        Dead,
+    }
+}

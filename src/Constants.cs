@@ -1,0 +1,7 @@
+namespace SolraVio
+{
+    public class Constants
+    {
+        public const string _isUnlocked = "isUnlocked_";
+    }
+}

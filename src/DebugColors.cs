@@ -1,0 +1,8 @@
+namespace SolraVio
+{
+    public enum DebugColors
+    {
+        lime,
+        blue,
+    }
+}

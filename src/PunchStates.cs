@@ -1,0 +1,9 @@
+namespace SolraVio
+{
+    public enum PunchStates
+    {
+        NotShown,
+        Rotate,
+        Power,
+    }
+}
