@@ -13,7 +13,7 @@ namespace SolraVio
         public class Settings
         {
             [SerializeField] private GameObject panelGameOver;
-            [SerializeField] private Text txtLevel;
+            [SerializeField] private Text txtLevelReached;
             [SerializeField] private Text txtBest;
             [SerializeField] private Text txtCoins;
 
@@ -25,7 +25,7 @@ namespace SolraVio
             [SerializeField] private int coinsForVideo;
 
             public GameObject PanelGameOver => panelGameOver;
-            public Text TxtLevel => txtLevel;
+            public Text TxtLevelReached => txtLevelReached;
             public Text TxtBest => txtBest;
             public Text TxtCoins => txtCoins;
             public GameObject BtnGift => btnGift;
@@ -48,7 +48,7 @@ namespace SolraVio
         {
             menuHandler.BackGroundFaded.SetActive(true);
             settings.PanelGameOver.SetActive(true);
-            settings.TxtLevel.text = $"{string.Empty}{menuHandler.LevelScore}";
+            settings.TxtLevelReached.text = $"{string.Empty}{menuHandler.LevelScore}";
             settings.TxtBest.text = $"{string.Empty}{PrefsCenter.LvlBestScore}";
             settings.TxtCoins.text = $"{string.Empty}{PrefsCenter.CoinsCount}";
 

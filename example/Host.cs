@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
+
+namespace SolraVio.Example
+{
+    /// <summary>
+    /// The engine's part: initializes the game, runs its frames of 0.02 s, feeds input and reports
+    /// the ball's contacts, one typed command at a time.
+    /// </summary>
+    public class Host
+    {
+        const float frameTime = 0.02f;
+
+        public readonly Scene Scene = new Scene();
+        readonly List<ITickable> tickables;
+
+        public Host()
+        {
+            foreach (var initializable in Scene.Container.ResolveAll<IInitializable>())
+            {
+                initializable.Initialize();
+            }
+            tickables = Scene.Container.ResolveAll<ITickable>();
+        }
+
+        public T Get<T>()
+        {
+            return tickables.OfType<T>().First();
+        }
+
+        public void Frame()
+        {
+            foreach (var tickable in tickables)
+            {
+                tickable.Tick();
+            }
+            Engine.Step(frameTime);
+        }
+
+        public void Command(string line)
+        {
+            var words = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                return;
+            }
+            var arg = string.Join(" ", words.Skip(1));
+            switch (words[0])
+            {
+                case "wait":
+                    for (int i = (int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) / frameTime); i > 0; i--)
+                    {
+                        Frame();
+                    }
+                    break;
+                case "down":
+                    Input.mouseDown = true;
+                    Frame();
+                    break;
+                case "up":
+                    Input.mouseUp = true;
+                    Frame();
+                    break;
+                case "key":
+                    Input.keysDown.Add(Enum.Parse<KeyCode>(arg));
+                    Frame();
+                    break;
+                case "trigger":
+                    Contact("OnTriggerEnter2D", arg, collider => collider);
+                    break;
+                case "hit":
+                    Contact("OnCollisionEnter2D", arg, collider => new Collision2D { collider = collider });
+                    break;
+                case "leave":
+                    Contact("OnCollisionExit2D", arg, collider => new Collision2D { collider = collider });
+                    break;
+                case "raise":
+                    Raise(words[1], string.Join(" ", words.Skip(2)));
+                    break;
+                case "show":
+                    Console.Write(Show());
+                    break;
+                default:
+                    Console.WriteLine($"unknown command: {line}");
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The contact is with the object of that name nearest the ball; none while the ball is
+        /// hidden or that object or its collider is off.
+        /// </summary>
+        void Contact(string message, string name, Func<Collider2D, object> contact)
+        {
+            var ball = Scene.Ball;
+            var collider = GameObject.Scene.Where(o => o.name == name).Select(o => o.GetComponent<Collider2D>()).Where(c => c != null)
+                .OrderBy(c => Math.Abs(c.transform.position.x - ball.transform.position.x)).FirstOrDefault();
+            if (collider == null || !ball.activeInHierarchy || !collider.gameObject.activeInHierarchy || !collider.enabled)
+            {
+                Console.WriteLine($"no contact with {name}");
+                return;
+            }
+            ball.SendMessage(message, contact(collider));
+        }
+
+        static void Raise(string name, string arg)
+        {
+            var dot = name.LastIndexOf('.');
+            var action = (Delegate)typeof(GameEvent).Assembly.GetType("SolraVio." + name.Substring(0, dot)).GetField(name.Substring(dot + 1)).GetValue(null);
+            var parameters = action.GetType().GetMethod("Invoke").GetParameters().Select(p => p.ParameterType).ToArray();
+            object value = null;
+            if (parameters.Length == 1)
+            {
+                var type = parameters[0];
+                if (type == typeof(Text))
+                {
+                    var text = new GameObject("button").AddComponent<Text>();
+                    text.text = arg;
+                    value = text;
+                }
+                else
+                {
+                    value = type == typeof(string) ? arg : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+                }
+            }
+            action.DynamicInvoke(parameters.Length == 1 ? new[] { value } : new object[0]);
+        }
+
+        public string Show()
+        {
+            var ball = Scene.Ball;
+            var text = new StringBuilder();
+            text.AppendLine($"menu {Get<MenuHandler>().State} | level {Get<GameController>().LevelScore} | best {PrefsCenter.LvlBestScore}"
+                + $" | coins {PrefsCenter.CoinsCount} | sound {(PrefsCenter.IsSoundOn ? "on" : "off")}");
+            text.AppendLine($"ball {(ball.activeInHierarchy ? ball.transform.position.ToString() : "hidden")} | cursor {Get<PunchCursor>().CurrentState}"
+                + $" | camera x {Camera.main.transform.position.x:0.00} | scenery {string.Join(" ", Scene.Themes.Where(t => t.activeSelf).Select(t => t.name))}");
+            foreach (var menuObject in Scene.MenuObjects.Where(o => o.activeInHierarchy && o.GetComponent<AudioSource>() == null))
+            {
+                var label = menuObject.GetComponent<Text>();
+                var image = menuObject.GetComponent<Image>();
+                text.AppendLine(new string(' ', 2 * Depth(menuObject.transform)) + menuObject.name + (label != null ? ": " + label.text : image != null ? $": {image.fillAmount:0.00}" : ""));
+            }
+            return text.ToString();
+        }
+
+        static int Depth(Transform transform)
+        {
+            return transform == null ? 0 : 1 + Depth(transform.parent);
+        }
+    }
+}
