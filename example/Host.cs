@@ -140,18 +140,26 @@ namespace SolraVio.Example
                 + $" | coins {PrefsCenter.CoinsCount} | sound {(PrefsCenter.IsSoundOn ? "on" : "off")}");
             text.AppendLine($"ball {(ball.activeInHierarchy ? ball.transform.position.ToString() : "hidden")} | cursor {Get<PunchCursor>().CurrentState}"
                 + $" | camera x {Camera.main.transform.position.x:0.00} | scenery {string.Join(" ", Scene.Themes.Where(t => t.activeSelf).Select(t => t.name))}");
-            foreach (var menuObject in Scene.MenuObjects.Where(o => o.activeInHierarchy && o.GetComponent<AudioSource>() == null))
+            foreach (var menuObject in Scene.MenuObjects.Where(o => o.transform.parent == null))
             {
-                var label = menuObject.GetComponent<Text>();
-                var image = menuObject.GetComponent<Image>();
-                text.AppendLine(new string(' ', 2 * Depth(menuObject.transform)) + menuObject.name + (label != null ? ": " + label.text : image != null ? $": {image.fillAmount:0.00}" : ""));
+                Append(text, menuObject.transform, 1);
             }
             return text.ToString();
         }
 
-        static int Depth(Transform transform)
+        static void Append(StringBuilder text, Transform item, int depth)
         {
-            return transform == null ? 0 : 1 + Depth(transform.parent);
+            if (!item.gameObject.activeSelf || item.GetComponent<AudioSource>() != null)
+            {
+                return;
+            }
+            var label = item.GetComponent<Text>();
+            var image = item.GetComponent<Image>();
+            text.AppendLine(new string(' ', 2 * depth) + item.name + (label != null ? ": " + label.text : image != null ? $": {image.fillAmount:0.00}" : ""));
+            foreach (Transform child in item)
+            {
+                Append(text, child, depth + 1);
+            }
         }
     }
 }

@@ -21,14 +21,16 @@ namespace SolraVio.Example
         public readonly List<GameObject> MenuObjects = new List<GameObject>();
         public readonly List<GameObject> Themes = new List<GameObject>();
         public readonly GameObject Ball;
+        public readonly SolraVioInstaller.Settings GameSettings = new SolraVioInstaller.Settings();
+        public readonly MenuInstaller.MenuSettings MenuSettings = new MenuInstaller.MenuSettings();
 
         public Scene()
         {
             new GameObject("Main Camera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
 
-            var game = new SolraVioInstaller.Settings();
+            var game = GameSettings;
             Fill(game, new List<GameObject>());
-            var menu = new MenuInstaller.MenuSettings();
+            var menu = MenuSettings;
             Fill(menu, MenuObjects);
 
             Set(game.gameController, "volumeGameOver", 1f);
@@ -185,7 +187,7 @@ namespace SolraVio.Example
                     value = Activator.CreateInstance(type);
                     ((UnityEngine.Object)value).name = field.Name;
                 }
-                else if (type.IsClass && type.IsSerializable && !type.IsArray && type != typeof(string))
+                else if (type.IsClass && type.IsDefined(typeof(SerializableAttribute)) && !type.IsArray && type != typeof(string))
                 {
                     value = Activator.CreateInstance(type);
                     Fill(value, made);
@@ -205,7 +207,7 @@ namespace SolraVio.Example
             }
         }
 
-        static void Set(object target, string field, object value)
+        public static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, fieldFlags).SetValue(target, value);
         }

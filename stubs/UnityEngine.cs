@@ -12,7 +12,8 @@ namespace UnityEngine
     public static class Engine
     {
         internal static double time;
-        static readonly List<KeyValuePair<IEnumerator, double>> routines = new List<KeyValuePair<IEnumerator, double>>();
+        static int frame;
+        static readonly List<(IEnumerator routine, double resumeAt, int frame)> routines = new List<(IEnumerator, double, int)>();
 
         public static void Step(float deltaTime)
         {
@@ -25,10 +26,10 @@ namespace UnityEngine
             }
             foreach (var routine in routines.ToList())
             {
-                if (routine.Value <= time + 1e-6)
+                if (routine.frame < frame && routine.resumeAt <= time + 1e-6)
                 {
                     routines.Remove(routine);
-                    Run(routine.Key);
+                    Run(routine.routine);
                 }
             }
             DG.Tweening.DOTween.Step(deltaTime);
@@ -38,6 +39,7 @@ namespace UnityEngine
             }
             Input.keysDown.Clear();
             Input.mouseDown = Input.mouseUp = false;
+            frame++;
         }
 
         public static void Reset()
@@ -55,7 +57,7 @@ namespace UnityEngine
             if (routine.MoveNext())
             {
                 var wait = routine.Current as WaitForSeconds;
-                routines.Add(new KeyValuePair<IEnumerator, double>(routine, time + (wait == null ? 0 : wait.seconds)));
+                routines.Add((routine, time + (wait == null ? 0 : wait.seconds), frame));
             }
         }
 
