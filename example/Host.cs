@@ -27,6 +27,8 @@ namespace SolraVio.Example
                 initializable.Initialize();
             }
             tickables = Scene.Container.ResolveAll<ITickable>();
+            // The first frame runs at once, as Unity shows a scene as soon as it is loaded.
+            Frame();
         }
 
         public T Get<T>()

@@ -127,11 +127,6 @@ namespace UnityEngine
             return transform.children.Select(c => c.GetComponentInChildren<T>()).Prepend(GetComponent<T>()).FirstOrDefault(c => c != null);
         }
 
-        public static GameObject Find(string name)
-        {
-            return Scene.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             foreach (var behaviour in components.OfType<MonoBehaviour>().ToList())
@@ -549,11 +544,6 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             Values[key] = value;
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
         }
 
         public static void Save()
