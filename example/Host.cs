@@ -82,6 +82,9 @@ namespace SolraVio.Example
                 case "leave":
                     Contact("OnCollisionExit2D", arg, collider => new Collision2D { collider = collider });
                     break;
+                case "press":
+                    Press(words[1], string.Join(" ", words.Skip(2)));
+                    break;
                 case "raise":
                     Raise(words[1], string.Join(" ", words.Skip(2)));
                     break;
@@ -120,18 +123,26 @@ namespace SolraVio.Example
             if (parameters.Length == 1)
             {
                 var type = parameters[0];
-                if (type == typeof(Text))
-                {
-                    var text = new GameObject("button").AddComponent<Text>();
-                    text.text = arg;
-                    value = text;
-                }
-                else
-                {
-                    value = type == typeof(string) ? arg : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
-                }
+                value = type == typeof(string) ? arg : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
             }
             action.DynamicInvoke(parameters.Length == 1 ? new[] { value } : new object[0]);
+        }
+
+        /// <summary>
+        /// As a Button's On Click does: calls that public method of the scene's MenuEvent component,
+        /// ClickTheme with the button's label holding the text.
+        /// </summary>
+        void Press(string name, string text)
+        {
+            var method = typeof(MenuEvent).GetMethod(name);
+            object[] args = new object[0];
+            if (method.GetParameters().Length == 1)
+            {
+                var label = new GameObject("button").AddComponent<Text>();
+                label.text = text;
+                args = new object[] { label };
+            }
+            method.Invoke(Scene.MenuSettings.MenuEvent.GetComponent<MenuEvent>(), args);
         }
 
         public string Show()

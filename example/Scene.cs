@@ -76,7 +76,7 @@ namespace SolraVio.Example
             Set(game.camera, "offSetX", 5f);
 
             var prices = new[] { 0, 100, 300 };
-            foreach (var theme in new[] { "classic", "forest", "night" })
+            foreach (var theme in new[] { "Classic", "Forest", "Night" })
             {
                 Themes.Add(new GameObject(theme));
                 var item = MenuObject(theme, menu.menu.ThemesContent);
@@ -86,6 +86,7 @@ namespace SolraVio.Example
             }
             Set(game.themeData, "themes", Themes.ToArray());
 
+            menu.MenuEvent.AddComponent<MenuEvent>();
             menu.menu.TxtGameState.gameObject.SetActive(false);
             Set(menu.menu, "volumeClick", 1f);
             Set(menu.stateTimeShow, "clockVolume", 1f);

@@ -5,7 +5,8 @@ using UnityEngine.UI;
 namespace SolraVio
 {
     /// <summary>
-    /// The scene's buttons raise these events; the menu state on screen listens to its own.
+    /// The scene's buttons call these methods, each raising its event; the menu state on screen
+    /// listens to its own.
     /// </summary>
     public class MenuEvent : MonoBehaviour
     {
@@ -25,5 +26,75 @@ namespace SolraVio
         public static Action OnBtnSound = () => { };
         public static Action OnBtnGift = () => { };
         public static Action OnBtnCoinsVideo = () => { };
+
+        public void BtnClose()
+        {
+            OnBtnClose();
+        }
+
+        public void GiftOpen()
+        {
+            OnGiftOpen();
+        }
+
+        public void GetCoins()
+        {
+            OnGetCoins();
+        }
+
+        public void RateUsYes()
+        {
+            OnRateUsYes();
+        }
+
+        public void RateUsNo()
+        {
+            OnRateUsNo();
+        }
+
+        public void BtnRewVideoOK()
+        {
+            OnBtnRewVideoOK();
+        }
+
+        public void BtnRewVideoClose()
+        {
+            OnBtnRewVideoClose();
+        }
+
+        public void BackFromThemes()
+        {
+            OnBackFromThemes();
+        }
+
+        public void ClickTheme(Text themeName)
+        {
+            OnClickTheme(themeName);
+        }
+
+        public void BtnRestart()
+        {
+            OnBtnRestart();
+        }
+
+        public void BtnThemes()
+        {
+            OnBtnThemes();
+        }
+
+        public void BtnSound()
+        {
+            OnBtnSound();
+        }
+
+        public void BtnGift()
+        {
+            OnBtnGift();
+        }
+
+        public void BtnCoinsVideo()
+        {
+            OnBtnCoinsVideo();
+        }
     }
 }

@@ -164,9 +164,7 @@ namespace SolraVio
                 // in case share a flag.
                 string key = Constants._isUnlocked + item.Name.ToLower();
                 if (curind == 0) { PlayerPrefsX.SetBool(key, true); }
-                // Compared against CurrentTheme without lowercasing it, so a stored theme with
-                // capitals never shows as Active here.
-                if (item.Name.ToLower() == PrefsCenter.CurrentTheme)
+                if (item.Name.ToLower() == PrefsCenter.CurrentTheme.ToLower())
                 {
                     item.ChangeState(MenuTheme.States.Active);
                 }

@@ -18,14 +18,14 @@ namespace SolraVio.Tests
             PrefsCenter.GameOversCount = 2;
             Play(gameOver);
             Assert.Equal(MenuStates.RateUs, Menu);
-            Assert.Contains("[open] market://", Play("raise MenuEvent.OnRateUsYes"));
+            Assert.Contains("[open] market://", Play("press RateUsYes"));
             Assert.Equal(MenuStates.GameOver, Menu);
             Assert.True(PrefsCenter.IsRateUs);
 
             PrefsCenter.IsRateUs = false;
             Application.platform = RuntimePlatform.IPhonePlayer;
-            Play("raise MenuEvent.OnBtnRestart;" + gameOver);
-            Assert.Contains("[open] itms-apps://", Play("raise MenuEvent.OnRateUsYes"));
+            Play("press BtnRestart;" + gameOver);
+            Assert.Contains("[open] itms-apps://", Play("press RateUsYes"));
         }
 
         [Fact]
@@ -33,7 +33,7 @@ namespace SolraVio.Tests
         {
             Play("raise GameTestEvent.LevelComplete true; wait 3;" + gameOver + "; raise GameTestEvent.RestartLevel;" + gameOver);
             Assert.Equal(MenuStates.Revive4Video, Menu);
-            Assert.Contains("[video] rewardedVideo", Play("raise MenuEvent.OnBtnRewVideoOK; wait 0.02"));
+            Assert.Contains("[video] rewardedVideo", Play("press BtnRewVideoOK; wait 0.02"));
             Assert.Equal(MenuStates.InGameTimer, Menu);
             Assert.Equal(2, Host.Get<GameController>().LevelScore);
             Assert.Equal(new Vector2(20, 0.1f), (Vector2)BallObject.transform.position);
@@ -46,9 +46,9 @@ namespace SolraVio.Tests
             Relaunch();
             Play("raise GameTestEvent.LevelComplete true; wait 3;" + gameOver);
             Assert.Equal(MenuStates.RateUs, Menu);
-            Play("raise MenuEvent.OnRateUsNo; raise GameTestEvent.RestartLevel;" + gameOver);
+            Play("press RateUsNo; raise GameTestEvent.RestartLevel;" + gameOver);
             Assert.Equal(MenuStates.Revive4Video, Menu);
-            Play("raise MenuEvent.OnBtnRewVideoClose");
+            Play("press BtnRewVideoClose");
             Assert.Equal(MenuStates.GameOver, Menu);
 
             var output = Play("raise GameTestEvent.RestartLevel;" + gameOver);
@@ -67,7 +67,7 @@ namespace SolraVio.Tests
         public void InterstitialShowsEverySetGameOversAndOnSpace()
         {
             Host.Get<GameController>().InitDataObj.Rate.isEnabled = false;
-            var output = Play(string.Join(";", Enumerable.Repeat("raise MenuEvent.OnBtnRestart;" + gameOver, 5)));
+            var output = Play(string.Join(";", Enumerable.Repeat("press BtnRestart;" + gameOver, 5)));
             Assert.Equal(2, Regex.Matches(output, @"\[interstitial\]").Count);
             Assert.Contains("[interstitial] ca-app-pub-3940256099942544/1033173712", Play("key Space"));
         }

@@ -51,7 +51,7 @@ namespace SolraVio.Tests
         {
             PrefsCenter.IsTutorialPassed = true;
             Relaunch();
-            var output = Play("wait 0.1; raise MenuEvent.OnBtnClose");
+            var output = Play("wait 0.1; press BtnClose");
             Assert.Contains("[sound] click 1.00", output);
             Assert.Equal(0, BallObject.GetComponent<AudioSource>().volume);
             Assert.Equal(MenuStates.GameOver, Menu);
@@ -65,12 +65,12 @@ namespace SolraVio.Tests
             PrefsCenter.IsTutorialPassed = true;
             PrefsCenter.GiftCount = -10;
             Relaunch();
-            Play("wait 0.1; raise MenuEvent.OnBtnClose");
+            Play("wait 0.1; press BtnClose");
             Assert.True(Shown("btnGift"));
 
             Relaunch();
             Scene.Set(Host.Scene.GameSettings.gameController, "bonusesInMenuGameover", false);
-            Play("wait 0.1; raise MenuEvent.OnBtnClose");
+            Play("wait 0.1; press BtnClose");
             Assert.False(Shown("btnGift"));
         }
 
@@ -79,18 +79,18 @@ namespace SolraVio.Tests
         {
             Play("raise GameTestEvent.LevelComplete true; wait 3; raise GameTestEvent.OutOfBounds; wait 1.3");
             Assert.Equal("2", TextOf("txtLevelReached"));
-            Play("raise MenuEvent.OnBtnSound");
+            Play("press BtnSound");
             Assert.False(PrefsCenter.IsSoundOn);
             Assert.Equal(0, Host.Scene.MenuSettings.menu.MenuAudioSrc.volume);
 
-            Play("raise MenuEvent.OnBtnRestart; wait 0.02");
+            Play("press BtnRestart; wait 0.02");
             Assert.Equal(1, Host.Get<GameController>().LevelScore);
             Assert.Equal(new Vector2(0, 0.1f), (Vector2)BallObject.transform.position);
             Assert.Equal(5f, Camera.main.transform.position.x, 3);
             Assert.Equal(0, BallObject.GetComponent<AudioSource>().volume);
             Assert.False(Shown("panelGameOver"));
 
-            Play("raise GameTestEvent.GameOver; raise MenuEvent.OnBtnThemes");
+            Play("raise GameTestEvent.GameOver; press BtnThemes");
             Assert.Equal(MenuStates.ThemeShow, Menu);
         }
 
@@ -100,11 +100,11 @@ namespace SolraVio.Tests
             PrefsCenter.IsTutorialPassed = true;
             PrefsCenter.GameOversCount = 2;
             Relaunch();
-            Play("wait 0.1; raise MenuEvent.OnBtnClose");
+            Play("wait 0.1; press BtnClose");
             Assert.False(Shown("btnGift"));
             Assert.True(Shown("btnCoinsVideo"));
 
-            Play("wait 0.1; raise MenuEvent.OnBtnRestart; wait 0.1; raise MenuEvent.OnBtnClose");
+            Play("wait 0.1; press BtnRestart; wait 0.1; press BtnClose");
             Assert.True(Shown("btnGift"));
             Assert.False(Shown("btnCoinsVideo"));
         }
@@ -112,11 +112,11 @@ namespace SolraVio.Tests
         [Fact]
         public void VideoForCoinsCreditsTheSetCoins()
         {
-            var output = Play("wait 0.1; raise GameTestEvent.GameOverWithVideo; raise MenuEvent.OnBtnCoinsVideo");
+            var output = Play("wait 0.1; raise GameTestEvent.GameOverWithVideo; press BtnCoinsVideo");
             Assert.Contains("[video] rewardedVideo", output);
             Assert.Equal("30", TextOf("txtEarnedCoins"));
             Assert.Equal(PrefsCenter.GameOversCount, PrefsCenter.RewVideoCount);
-            Play("raise MenuEvent.OnGetCoins");
+            Play("press GetCoins");
             Assert.Equal(30, PrefsCenter.CoinsCount);
             Assert.Equal(MenuStates.GameOver, Menu);
         }
@@ -124,7 +124,7 @@ namespace SolraVio.Tests
         [Fact]
         public void GiftOpensToARandomAmountWithinTheRange()
         {
-            Play("wait 0.1; raise GameTestEvent.GameOverWithGift; wait 0.02; raise MenuEvent.OnBtnGift; raise MenuEvent.OnGiftOpen; wait 0.3");
+            Play("wait 0.1; raise GameTestEvent.GameOverWithGift; wait 0.02; press BtnGift; press GiftOpen; wait 0.3");
             var gift = Host.Scene.MenuSettings.stateGift.Gift.transform;
             Assert.Equal(1 / 1.6f, gift.localScale.x, 3);
             Assert.Equal(PrefsCenter.GameOversCount, PrefsCenter.GiftCount);
@@ -133,7 +133,7 @@ namespace SolraVio.Tests
             Assert.Equal(MenuStates.EarnCoins, Menu);
             int coins = int.Parse(TextOf("txtEarnedCoins"));
             Assert.InRange(coins, 10, 50);
-            Play("raise MenuEvent.OnGetCoins");
+            Play("press GetCoins");
             Assert.Equal(coins, PrefsCenter.CoinsCount);
             Assert.Equal(MenuStates.GameOver, Menu);
             Assert.Equal(1f, gift.localScale.x, 3);

@@ -177,7 +177,7 @@ namespace SolraVio.Tests
         [Fact]
         public void ProgressSurvivesARestartOfTheProgram()
         {
-            Play(shot + "; wait 0.3; trigger Coin1; trigger LevelCompleteCollider; wait 3; raise GameTestEvent.OutOfBounds; wait 1.3; raise MenuEvent.OnBtnSound");
+            Play(shot + "; wait 0.3; trigger Coin1; trigger LevelCompleteCollider; wait 3; raise GameTestEvent.OutOfBounds; wait 1.3; press BtnSound");
             Relaunch();
             Play("wait 0.02");
             Assert.Equal(1, PrefsCenter.CoinsCount);

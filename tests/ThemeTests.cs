@@ -14,29 +14,30 @@ namespace SolraVio.Tests
         public void ThemesAreUnlockedWithCoinsSelectedAndRemembered()
         {
             PrefsCenter.CoinsCount = 150;
-            Play("wait 0.1; raise GameTestEvent.GameOver; raise MenuEvent.OnBtnThemes");
+            Play("wait 0.1; raise GameTestEvent.GameOver; press BtnThemes");
             Assert.Equal("150", TextOf("txtCoinsQTY"));
+            Assert.Equal(MenuTheme.States.Active, StateOf("Classic"));
 
-            Assert.Contains("[sound] notAvailable", Play("raise MenuEvent.OnClickTheme night"));
-            Assert.Equal(MenuTheme.States.NeedCoins, StateOf("night"));
+            Assert.Contains("[sound] notAvailable", Play("press ClickTheme night"));
+            Assert.Equal(MenuTheme.States.NeedCoins, StateOf("Night"));
             Assert.Equal(150, PrefsCenter.CoinsCount);
 
-            Assert.Contains("[sound] openTheme", Play("raise MenuEvent.OnClickTheme Forest"));
+            Assert.Contains("[sound] openTheme", Play("press ClickTheme Forest"));
             Assert.Equal(50, PrefsCenter.CoinsCount);
             Assert.Equal("50", TextOf("txtCoinsQTY"));
-            Assert.Equal(MenuTheme.States.Active, StateOf("forest"));
-            Assert.Equal(MenuTheme.States.Select, StateOf("classic"));
+            Assert.Equal(MenuTheme.States.Active, StateOf("Forest"));
+            Assert.Equal(MenuTheme.States.Select, StateOf("Classic"));
             Assert.Equal(new[] { false, true, false }, Host.Scene.Themes.Select(t => t.activeSelf));
 
-            Assert.Contains("[sound] click", Play("raise MenuEvent.OnClickTheme classic; raise MenuEvent.OnClickTheme forest"));
+            Assert.Contains("[sound] click", Play("press ClickTheme classic; press ClickTheme forest"));
             Assert.Equal(50, PrefsCenter.CoinsCount);
-            Play("raise MenuEvent.OnBackFromThemes");
+            Play("press BackFromThemes");
             Assert.Equal(MenuStates.GameOver, Menu);
 
             Relaunch();
-            Assert.Equal("forest", PrefsCenter.CurrentTheme);
-            Assert.Equal(MenuTheme.States.Active, StateOf("forest"));
-            Assert.Equal(MenuTheme.States.Select, StateOf("classic"));
+            Assert.Equal("Forest", PrefsCenter.CurrentTheme);
+            Assert.Equal(MenuTheme.States.Active, StateOf("Forest"));
+            Assert.Equal(MenuTheme.States.Select, StateOf("Classic"));
             Assert.Equal(new[] { false, true, false }, Host.Scene.Themes.Select(t => t.activeSelf));
         }
     }
