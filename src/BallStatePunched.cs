@@ -212,6 +212,7 @@ namespace SolraVio
                 GameEvent.OnLevelComplete(isGroundTouch);
 
                 ball.Trails.emit = false;
+                ball.ColliderBall.sharedMaterial = settings.BallMatInHole;
 
                 if (isGroundTouch) // success in Hole
                 {
@@ -245,9 +246,6 @@ namespace SolraVio
                     ball.AudioSource.PlayOneShot(settings.CoinSound, settings.CoinVolume);
                 }
             }
-
-            // Runs after every trigger, whichever branch matched, including none.
-            ball.ColliderBall.sharedMaterial = settings.BallMatInHole;
         }
 
         public override void OnCollisionEnter2D(Collision2D other)

@@ -37,6 +37,8 @@ namespace SolraVio
         private Vector3 giftOrgScale;
         private Vector3 circleOrgScale;
         private bool isClickOnGift;
+        private Sequence mySequence;
+        private Tween circleTween;
         
         public MenuStateGift(Settings settings, MenuHandler menuHandler) : base(menuHandler)
         {
@@ -70,7 +72,7 @@ namespace SolraVio
                 // Each step reads the current localScale when the sequence is built, not when it
                 // plays, so all four targets derive from the starting scale (x/1.6, x*1.6, x/1.5,
                 // x*2.2), not from each other.
-                Sequence mySequence = DOTween.Sequence();
+                mySequence = DOTween.Sequence();
                 mySequence.Append(GiftTrans.DOScale(new Vector3(GiftTrans.localScale.x / 1.6f,
                     GiftTrans.localScale.y / 1.2f, GiftTrans.localScale.z), 0.3f));
                 mySequence.Append(GiftTrans.DOScale(new Vector3(GiftTrans.localScale.x * 1.6f,
@@ -91,12 +93,14 @@ namespace SolraVio
         private IEnumerator WaitAndCircleAppear(float waitTime)
         {
             yield return new WaitForSeconds(waitTime);
+            // Stop clears isClickOnGift so a leftover coroutine exits once the state has changed.
+            if (!isClickOnGift) yield break;
             float duration = 0.4f;
 
             settings.CircleGift.SetActive(true);
             var scaleBefore = settings.CircleGift.transform.localScale;
 
-            settings.CircleGift.transform.DOScale(new Vector3(scaleBefore.x * 8.0f,
+            circleTween = settings.CircleGift.transform.DOScale(new Vector3(scaleBefore.x * 8.0f,
                                                             scaleBefore.y * 6.0f,
                                                             scaleBefore.z), duration);
             // With duration 0.4 the coin clip plays at 0.1 s and the state changes at 0.5 s after
@@ -108,6 +112,7 @@ namespace SolraVio
         private IEnumerator WaitAndPlayClip(float waitTime)
         {
             yield return new WaitForSeconds(waitTime);
+            if (!isClickOnGift) yield break;
 
             menuHandler.AudioSource.PlayOneShot(settings.ClipCoinsGet, settings.VolumeCoinsGet);
         }
@@ -115,6 +120,7 @@ namespace SolraVio
         private IEnumerator WaitAndStopState(float waitTime)
         {
             yield return new WaitForSeconds(waitTime);
+            if (!isClickOnGift) yield break;
             // The roll comes from Tools.RandomInt between MinCoins and MaxCoins; the amount is
             // handed to the EarnCoins state.
             int rndCoins = Tools.RandomInt(settings.MinCoins, settings.MaxCoins);
@@ -137,6 +143,9 @@ namespace SolraVio
 
             // The faded background is left on here, unlike the other panels' Stop.
             settings.PanelGift.SetActive(false);
+            // Killing the tweens stops them from rewriting the scales after Stop resets them.
+            mySequence.Kill();
+            circleTween.Kill();
             GiftTrans.localScale = giftOrgScale;
             settings.CircleGift.transform.localScale = circleOrgScale;
             isClickOnGift = false;

@@ -10,6 +10,7 @@ namespace SolraVio
         private Vector3 initScale;
         private Color initColor;
         private Sequence mySequence;
+        private bool isTextShow;
 
         private string message;
 
@@ -27,6 +28,7 @@ namespace SolraVio
             menuHandler.BackGroundFaded.SetActive(false);
             menuHandler.BtnClose.SetActive(false);
             TxtState.gameObject.SetActive(true);
+            isTextShow = true;
 
             // Scale and colour are captured before tweening so Stop can restore them even if the
             // fade already ran.
@@ -55,6 +57,8 @@ namespace SolraVio
         private IEnumerator WaitAndDissapear(float waitTime)
         {
             yield return new WaitForSeconds(waitTime);
+            // Stop clears isTextShow so a leftover coroutine does not fade the next message.
+            if (!isTextShow) yield break;
 
             menuHandler.Async.StartCoroutine(Tools.ChangeColor(TxtState, Tools.SetAlpha(TxtState.color, 0), 0.2f));
         }
@@ -63,6 +67,7 @@ namespace SolraVio
         {
             // Killing the sequence stops it from rewriting the scale after Stop resets it.
             mySequence.Kill();
+            isTextShow = false;
             
             menuHandler.PanelInGame.SetActive(false);
             TxtState.gameObject.SetActive(false);

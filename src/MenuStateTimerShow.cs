@@ -48,7 +48,8 @@ namespace SolraVio
 
             isTimeShow = true;
             initFillAmount = 1;
-            // Fill drains from its current value to 0 over TimeCountDown seconds; when done,
+            menuHandler.Indicator.fillAmount = initFillAmount;
+            // Fill drains from full to 0 over TimeCountDown seconds; when done,
             // OnTimeUp fires.
             menuHandler.Async.StartCoroutine(ChangeFillAmount(menuHandler.Indicator, 0, settings.TimeCountDown));
 

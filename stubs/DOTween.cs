@@ -25,11 +25,6 @@ namespace DG.Tweening
             this.duration = duration;
         }
 
-        public void Kill()
-        {
-            isKilled = true;
-        }
-
         internal virtual bool Step(float deltaTime)
         {
             if (elapsed < 0)
@@ -92,6 +87,17 @@ namespace DG.Tweening
                 {
                     tweens.Remove(tween);
                 }
+            }
+        }
+    }
+
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween tween)
+        {
+            if (tween != null)
+            {
+                tween.isKilled = true;
             }
         }
     }

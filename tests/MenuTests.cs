@@ -44,6 +44,9 @@ namespace SolraVio.Tests
             Assert.Equal(Vector2.zero, (Vector2)clock.position);
             Play("wait 1.3");
             Assert.Equal(MenuStates.GameOver, Menu);
+
+            Assert.DoesNotContain("clockTick", Play("raise MenuTestEvent.InGameTimer; wait 0.1"));
+            Assert.True(Host.Scene.MenuSettings.menu.indicator.fillAmount > 0.9f);
         }
 
         [Fact]
@@ -137,6 +140,13 @@ namespace SolraVio.Tests
             Assert.Equal(coins, PrefsCenter.CoinsCount);
             Assert.Equal(MenuStates.GameOver, Menu);
             Assert.Equal(1f, gift.localScale.x, 3);
+
+            var circle = Host.Scene.MenuSettings.stateGift.CircleGift.transform;
+            Play("raise GameTestEvent.GameOverWithGift; wait 0.02; press BtnGift; press GiftOpen; wait 1.15; press GetCoins");
+            Assert.DoesNotContain("coinsGet", Play("wait 1"));
+            Assert.Equal(MenuStates.GameOver, Menu);
+            Assert.Equal(1f, gift.localScale.x, 3);
+            Assert.Equal(1f, circle.localScale.x, 3);
         }
 
         [Fact]

@@ -69,6 +69,7 @@ namespace SolraVio.Tests
             Assert.Single(Regex.Matches(output, "fallSound"));
             Assert.Contains("[sound] holeInOne", Play("leave Ground; trigger LevelCompleteCollider"));
             Assert.Equal("Hole in one", TextOf("txtGameState"));
+            Assert.Same(Host.Scene.GameSettings.ball.StatePunched.BallMatInHole, BallObject.GetComponent<Collider2D>().sharedMaterial);
         }
 
         [Fact]
@@ -154,6 +155,7 @@ namespace SolraVio.Tests
             Assert.Single(Regex.Matches(output, "coinSound"));
             Assert.Contains("no contact with Coin1", output);
             Assert.Equal(1, PrefsCenter.CoinsCount);
+            Assert.Null(BallObject.GetComponent<Collider2D>().sharedMaterial);
 
             Play("raise GameTestEvent.LevelComplete true; wait 3;" + shot + "; trigger Coin1");
             Assert.Equal(3, PrefsCenter.CoinsCount);
