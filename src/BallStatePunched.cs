@@ -182,7 +182,7 @@ namespace SolraVio
             // The body must be non-kinematic before AddForce, or the impulse has no effect.
             ball.RigidBall.isKinematic = false;
             // Impulse = PunchForce * PowerCooficient, e.g. 10 * 0.5 = 5.
-            ball.RigidBall.AddForce(ball.TransBall.right * settings.PunchForce * (float)punchCursor.PowerCooficient, ForceMode2D.Impulse);
+            ball.RigidBall.AddForce(ball.TransBall.right * settings.PunchForce * punchCursor.PowerCooficient, ForceMode2D.Impulse);
 
             ball.AudioSource.PlayOneShot(settings.PunchSound, settings.PunchVolume);
 
@@ -345,7 +345,7 @@ namespace SolraVio
 
             // Starts at the flag's x, half the flag's local y scale above its position. It then
             // rises 2 units over moveTime while text and coins fade out over the same second.
-            settings.ExtraCoinsTrans.SetPos2D(new Vector3(flagPos.x - 0, flagPos.y + flagCol.transform.localScale.y / 2));
+            settings.ExtraCoinsTrans.SetPos2D(new Vector3(flagPos.x, flagPos.y + flagCol.transform.localScale.y / 2));
            
             asyncProcessor.StartCoroutine(Tools.ChangeColor(settings.MatCoinsExtra
                 , Tools.SetAlpha(settings.MatCoinsExtra.color, 0), moveTime));

@@ -228,8 +228,8 @@ namespace SolraVio
 
         void LevelComplete(bool isGroundTouch)
         {
-            string one = isGroundTouch ? "Hole in one" : "Chip in";
-            menuHandler.ChangeState(MenuStates.ShowText, one);
+            string message = isGroundTouch ? "Hole in one" : "Chip in";
+            menuHandler.ChangeState(MenuStates.ShowText, message);
 
             // if test no need levels to count
             if (!levelManager.IsLevelTest)
@@ -394,7 +394,7 @@ namespace SolraVio
 
         void InterstitialAdShowTest()
         {
-            Debug.Log(ExtensionMethods.StrColored("InterstitialAdShowTest", DebugColors.lime));
+            Debug.Log("InterstitialAdShowTest".StrColored(DebugColors.lime));
             AdsCtrl.GetInstance().AdmobShowinterstitial();
         }
 
