@@ -84,7 +84,7 @@ namespace SolraVio
             // of this.
             AudioSource.volume = PrefsCenter.IsSoundOn ? 1 : 0;
             // Shows level 1 until a state updates the label.
-            TxtLevelNumb.text = string.Empty + 1;
+            TxtLevelNumb.text = "1";
             foreach (Transform item in settings.ThemesContent)
             {
                 // Themes must be collected before themCtrl.InitAfterMenu and MenuThemesStatus,

@@ -36,7 +36,7 @@ namespace SolraVio
         {
             menuHandler.BackGroundFaded.SetActive(true);
             settings.PanelCoinsEarned.SetActive(true);
-            settings.TxtEarnedCoins.text = string.Empty + coinsEarned;
+            settings.TxtEarnedCoins.text = coinsEarned.ToString();
             // Paired with the unsubscribe in Stop; without it a later OnGetCoins would credit
             // coins again from a stale state.
             MenuEvent.OnGetCoins += GetCoins;

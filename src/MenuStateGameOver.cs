@@ -48,9 +48,9 @@ namespace SolraVio
         {
             menuHandler.BackGroundFaded.SetActive(true);
             settings.PanelGameOver.SetActive(true);
-            settings.TxtLevelReached.text = $"{string.Empty}{menuHandler.LevelScore}";
-            settings.TxtBest.text = $"{string.Empty}{PrefsCenter.LvlBestScore}";
-            settings.TxtCoins.text = $"{string.Empty}{PrefsCenter.CoinsCount}";
+            settings.TxtLevelReached.text = menuHandler.LevelScore.ToString();
+            settings.TxtBest.text = PrefsCenter.LvlBestScore.ToString();
+            settings.TxtCoins.text = PrefsCenter.CoinsCount.ToString();
 
             // A hidden button cannot be pressed, so only the buttons shown listen.
             bool isGift = isBonuses && PrefsCenter.GameOversCount - PrefsCenter.GiftCount >= settings.GiftEvery;

@@ -25,8 +25,7 @@ namespace SolraVio
             menuHandler.Clock.gameObject.SetActive(true);
             // Resets the countdown indicator to full so the timer state starts from 1.
             menuHandler.Indicator.fillAmount = 1;
-            // Prefixing string.Empty turns LevelScore into the level label text.
-            menuHandler.TxtLevelNumb.text = $"{string.Empty}{menuHandler.LevelScore}";
+            menuHandler.TxtLevelNumb.text = menuHandler.LevelScore.ToString();
         }
 
         public override void Update()

@@ -41,7 +41,7 @@ namespace SolraVio
         {
             menuHandler.BackGroundFaded.SetActive(true);
             settings.PanelThemes.SetActive(true);
-            settings.TxtCoinsQTY.text = $"{string.Empty}{PrefsCenter.CoinsCount}";
+            settings.TxtCoinsQTY.text = PrefsCenter.CoinsCount.ToString();
 
             menuHandler.MenuThemesStatus();
 
@@ -88,7 +88,7 @@ namespace SolraVio
                         var key = Constants._isUnlocked + theme.Name.ToLower();
                         PlayerPrefsX.SetBool(key, true);
                         PrefsCenter.CoinsCount -= theme.CoinsNeed;
-                        settings.TxtCoinsQTY.text = $"{string.Empty}{PrefsCenter.CoinsCount}";
+                        settings.TxtCoinsQTY.text = PrefsCenter.CoinsCount.ToString();
                         if(settings.ClipOpenTheme != null)
                         {
                             menuHandler.AudioSource.PlayOneShot(settings.ClipOpenTheme, settings.VolumeOpenTheme);
